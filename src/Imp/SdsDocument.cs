@@ -213,11 +213,12 @@ namespace PRIRONOR.SDS.Client.Imp
                 request?.Dispose();
             }
 
-            // Only 200 counts as success. A 409 means a file already exists under this role;
+            // 200 and 204 count as success. A 409 means a file already exists under this role;
             // existing files cannot be replaced through this call.
             switch (response.StatusCode)
             {
                 case HttpStatusCode.OK:
+                case HttpStatusCode.NoContent:
                     break;
                 case HttpStatusCode.NotFound:
                     throw ClientExceptionBuilder.BuildDocumentNotFoundException(DocumentId);
