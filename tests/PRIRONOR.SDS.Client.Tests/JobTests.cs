@@ -250,7 +250,8 @@ namespace PRIRONOR.SDS.Client.Tests
             Assert.False(session.IsAlive);
             Assert.False(await session.CheckExists());
             await Assert.ThrowsAsync<TacSessionEndedException>(() => session.SetDocument(new DocumentMeta()));
-            var unknown = new SdsTacSession(session.TacToken, new SimpleHttpClient(_sds.BaseUri));
+            using var http = new SimpleHttpClient(_sds.BaseUri);
+            var unknown = new SdsTacSession(session.TacToken, http);
             var notFound = await Assert.ThrowsAsync<TacSessionNotFoundException>(() => unknown.CancelChanges());
             Assert.Equal(session.TacToken, notFound.TacToken);
             Assert.False(unknown.IsAlive);

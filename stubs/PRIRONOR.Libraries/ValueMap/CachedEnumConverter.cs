@@ -16,6 +16,7 @@ namespace PRIRONOR.ValueMap.EnumConverting
         /// </summary>
         public static IEnumConverter<T> Create<T>(StringCase stringCase) where T : struct, Enum
         {
+            // Lower is the only case there is to write names in.
             var table = new Dictionary<string, T>(StringComparer.Ordinal);
             foreach (T member in Enum.GetValues<T>())
             {
