@@ -23,8 +23,6 @@ namespace PRIRONOR.SDS.Server
 
         private static IEnumerable<string> One(string value) => value == null ? Enumerable.Empty<string>() : new[] { value };
 
-        private static IEnumerable<Client.Models.Device> Devices(StoredDocument d) => d.Latest.Meta.Devices ?? Enumerable.Empty<Client.Models.Device>();
-
         /// <summary>
         /// The values a filter name compares with, as text.
         /// </summary>
@@ -47,9 +45,9 @@ namespace PRIRONOR.SDS.Server
             ["printoutversion"] = d => One(d.Latest.Meta.PrintoutVersion),
             ["printoutname"] = d => One(d.Latest.Meta.PrintoutName),
             ["customername"] = d => One(d.Latest.Meta.CustomerName),
-            ["devicemanufacturer"] = d => Devices(d).Select(x => x.Manufacturer),
-            ["deviceserialno"] = d => One(d.Latest.Meta.DeviceSerialNumber).Concat(Devices(d).Select(x => x.SerialNumber)),
-            ["devicemodel"] = d => One(d.Latest.Meta.DeviceModel).Concat(Devices(d).Select(x => x.Model)),
+            ["devicemanufacturer"] = d => d.Latest.Meta.Devices.Select(x => x.Manufacturer),
+            ["deviceserialno"] = d => One(d.Latest.Meta.DeviceSerialNumber).Concat(d.Latest.Meta.Devices.Select(x => x.SerialNumber)),
+            ["devicemodel"] = d => One(d.Latest.Meta.DeviceModel).Concat(d.Latest.Meta.Devices.Select(x => x.Model)),
         };
 
         private static readonly Dictionary<string, Func<StoredDocument, object>> SortKeys = new Dictionary<string, Func<StoredDocument, object>>

@@ -60,7 +60,7 @@ namespace PRIRONOR.SDS.Server
                 meta.ReportDate, revision.Created, revision.CreatedBy, meta.Language, meta.ModelVersion,
                 meta.PrintoutName, meta.PrintoutVersion, meta.DeviceSerialNumber, meta.DeviceModel,
                 Tags,
-                Devices = meta.Devices ?? new List<Device>(),
+                meta.Devices,
                 Files = revision.Files.Select(f => new { Role = f.Key, f.Value.Type, f.Value.Name, Size = f.Value.Content.LongLength }),
                 Revisions = Revisions.Where(r => includeRevs && r != revision).Select(r => new { r.Revision, r.Created }),
             };

@@ -147,6 +147,8 @@ namespace PRIRONOR.SDS.Server
                 lock (store)
                 {
                     if (!store.Sessions.TryGetValue(token, out var session)) return Results.NotFound();
+                    // A document always lists its devices, even when the metadata names none.
+                    meta.Devices ??= new List<Device>();
                     session.Meta = meta;
                     return Results.Ok();
                 }
