@@ -120,7 +120,7 @@ namespace PRIRONOR.SDS.Client.Exceptions {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unknown file ext: &quot;{0}&quot;.
+        ///   Looks up a localized string similar to Uknown file ext: &quot;{0}&quot;.
         /// </summary>
         internal static string InvalidFilePathUnknownExtension {
             get {
@@ -138,7 +138,7 @@ namespace PRIRONOR.SDS.Client.Exceptions {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Invalid tag value: only letters, digits and underscores are allowed..
+        ///   Looks up a localized string similar to Invalid value for tag &quot;{0}&quot;: &quot;{1}&quot;..
         /// </summary>
         internal static string InvalidTagValue {
             get {
@@ -147,7 +147,7 @@ namespace PRIRONOR.SDS.Client.Exceptions {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Limit too big, the maximum is {0}..
+        ///   Looks up a localized string similar to Limit to the length of the string {0}. Truncated.
         /// </summary>
         internal static string LimitTooBig {
             get {

@@ -91,7 +91,7 @@ namespace PRIRONOR.SDS.Client.Tests
 
             Assert.StartsWith("Expected file name is missing: \"folder", noName.Message);
             Assert.StartsWith("Missing file mime-type: \"report\".", noExtension.Message);
-            Assert.StartsWith("Unknown file ext: \".zzzq\"", unknown.Message);
+            Assert.StartsWith("Uknown file ext: \".zzzq\"", unknown.Message);
             Assert.Equal("Invalid role name: \"bad role\".", badRole.Message);
             Assert.Equal("Invalid role name: \"a/b\".", badDocumentRole.Message);
         }
