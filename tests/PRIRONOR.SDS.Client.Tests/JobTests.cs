@@ -148,6 +148,7 @@ namespace PRIRONOR.SDS.Client.Tests
                 Meta("Acme Eight", "c1", false, 13, "1.10", "X"),
                 Meta("Other", "c1", false, 9, "1.10", "X"),
                 Meta("Acme Nine", "c1", false, 9, "1.10", "W"),
+                Meta("Smith & Sons", "c1", false, 9, "1.10", "X"),
             })
             {
                 stored[meta.CustomerName] = (await _sds.Store(meta)).Id;
@@ -175,6 +176,10 @@ namespace PRIRONOR.SDS.Client.Tests
             request.Offset = 0;
             var all = await _client.QueryDocuments(request, CancellationToken.None);
             Assert.Equal(new[] { "Acme Two", "Acme One", "Acme Ten" }, all.Documents.Select(d => d.CustomerName));
+            var byName = new DocumentQueryRequest();
+            byName.Filter.Add(new StringFilterElement(DocumentQueryAttribute.ServiceTool, marker));
+            byName.Filter.Add(new MultiStringQueryFilterElement(DocumentQueryAttribute.CustomerName, "Smith & Sons", "Other"));
+            Assert.Equal(2u, (await _client.QueryDocuments(byName, CancellationToken.None)).Total);
         }
 
         [Fact]

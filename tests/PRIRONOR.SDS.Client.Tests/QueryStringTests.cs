@@ -65,7 +65,7 @@ namespace PRIRONOR.SDS.Client.Tests
         {
             var when = new DateTime(2018, 10, 5, 14, 30, 15);
             var previous = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
             try
             {
                 Assert.Equal("reportdate[gt]=2018-10-05", new DateFilterElement(DocumentQueryAttribute.ReportDate, FilterOperator.GreaterThan, when).BuildQueryPart());

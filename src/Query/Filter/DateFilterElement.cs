@@ -35,7 +35,7 @@ namespace PRIRONOR.SDS.Client.Query.Filter
         {
             // Example: 5 October 2018 at 14:30 gives "2018-10-05", as in
             // "reportdate[gt]=2018-10-05".
-            return Value.ToString("yyyy-MM-dd", CultureInfo.CurrentCulture);
+            return Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
 
         #endregion Protected members

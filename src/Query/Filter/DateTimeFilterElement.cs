@@ -35,7 +35,7 @@ namespace PRIRONOR.SDS.Client.Query.Filter
         protected override string ValueToQuery()
         {
             // The time has no colons. Example: 2018-10-05 14:30:15 gives "2018-10-05T143015".
-            return Value.ToString("yyyy-MM-ddTHHmmss", CultureInfo.CurrentCulture);
+            return Value.ToString("yyyy-MM-ddTHHmmss", CultureInfo.InvariantCulture);
         }
 
         #endregion Protected members

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Web;
 
 namespace PRIRONOR.SDS.Client.Query.Filter
 {
@@ -43,8 +44,8 @@ namespace PRIRONOR.SDS.Client.Query.Filter
         internal override string BuildQueryPart()
         {
             // This form has no operator brackets. It produces "attr=v1,v2" in input order, for
-            // example "customerid=12,34".
-            return QueryAttributeName + "=" + string.Join(",", Values);
+            // example "customerid=12,34". Each value is URL-encoded, so it cannot add query parameters.
+            return QueryAttributeName + "=" + string.Join(",", Values.Select(HttpUtility.UrlEncode));
         }
         #endregion Protected members
     }
