@@ -70,7 +70,7 @@ namespace PRIRONOR.SDS.Client
                 if (!string.IsNullOrEmpty(requestId)) request.Headers.Add(RequestIdHeaderKey, requestId);
                 if (!string.IsNullOrEmpty(correlationId)) request.Headers.Add(CorrelationIdHeaderKey, correlationId);
                 
-                var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                using var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
                 switch (response.StatusCode)
                 {
                     case HttpStatusCode.OK:
@@ -100,7 +100,7 @@ namespace PRIRONOR.SDS.Client
             {
                 if (!string.IsNullOrEmpty(requestId)) request.Headers.Add(RequestIdHeaderKey, requestId);
                 if (!string.IsNullOrEmpty(correlationId)) request.Headers.Add(CorrelationIdHeaderKey, correlationId);
-                var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                using var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
                 switch (response.StatusCode)
                 {
                     case HttpStatusCode.OK:
@@ -159,7 +159,7 @@ namespace PRIRONOR.SDS.Client
                 if (!string.IsNullOrEmpty(requestId)) request.Headers.Add(RequestIdHeaderKey, requestId);
                 if (!string.IsNullOrEmpty(correlationId)) request.Headers.Add(CorrelationIdHeaderKey, correlationId);
 
-                var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                using var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
                 switch (response.StatusCode)
                 {
                     case HttpStatusCode.NoContent:
@@ -194,6 +194,8 @@ namespace PRIRONOR.SDS.Client
                 if (!string.IsNullOrEmpty(correlationId)) request.Headers.Add(CorrelationIdHeaderKey, correlationId);
 
                 var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                // A 200 hands its content stream to the caller, so only other responses are released here.
+                if (response.StatusCode != HttpStatusCode.OK) response.Dispose();
                 switch (response.StatusCode)
                 {
                     case HttpStatusCode.OK:
@@ -233,7 +235,7 @@ namespace PRIRONOR.SDS.Client
             {
                 if (!string.IsNullOrEmpty(requestId)) request.Headers.Add(RequestIdHeaderKey, requestId);
 
-                var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                using var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
                 switch (response.StatusCode)
                 {
                     case HttpStatusCode.OK:
@@ -268,7 +270,7 @@ namespace PRIRONOR.SDS.Client
             {
                 if (!string.IsNullOrEmpty(requestId)) httpRequest.Headers.Add(RequestIdHeaderKey, requestId);
 
-                var response = await _client.SendAsync(httpRequest, cancellationToken).ConfigureAwait(false);
+                using var response = await _client.SendAsync(httpRequest, cancellationToken).ConfigureAwait(false);
                 switch (response.StatusCode)
                 {
                     case HttpStatusCode.OK:
@@ -304,7 +306,7 @@ namespace PRIRONOR.SDS.Client
                 if (!string.IsNullOrEmpty(requestId)) request.Headers.Add(RequestIdHeaderKey, requestId);
                 if (!string.IsNullOrEmpty(correlationId)) request.Headers.Add(CorrelationIdHeaderKey, correlationId);
 
-                var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                using var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
                 switch (response.StatusCode)
                 {
                     case HttpStatusCode.Created:

@@ -215,6 +215,7 @@ namespace PRIRONOR.SDS.Client.Imp
 
             // 200 and 204 count as success. A 409 means a file already exists under this role;
             // existing files cannot be replaced through this call.
+            using (response)
             switch (response.StatusCode)
             {
                 case HttpStatusCode.OK:
@@ -261,6 +262,7 @@ namespace PRIRONOR.SDS.Client.Imp
             }
 
             // Adding tags succeeds only with 200, whereas removal expects 204.
+            using (response)
             switch (response.StatusCode)
             {
                 case HttpStatusCode.OK:
@@ -313,6 +315,7 @@ namespace PRIRONOR.SDS.Client.Imp
                 request?.Dispose();
             }
 
+            using (response)
             switch (response.StatusCode)
             {
                 // Removal succeeds only with 204 No Content; a 200 would be treated as unexpected

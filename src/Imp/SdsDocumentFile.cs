@@ -88,6 +88,8 @@ namespace PRIRONOR.SDS.Client.Imp
                 // alive for the caller to read.
                 request?.Dispose();
             }
+            // A 200 hands its content stream to the caller, so only other responses are released here.
+            if (response.StatusCode != HttpStatusCode.OK) response.Dispose();
             switch (response.StatusCode)
             {
                 case HttpStatusCode.OK:
@@ -112,11 +114,11 @@ namespace PRIRONOR.SDS.Client.Imp
         {
             if(string.IsNullOrEmpty(filePath)) throw new ArgumentNullException(nameof(filePath));
 
-            // The target file is opened before the download starts, so if the request fails, an
-            // existing file has already been cut to zero length. FileShare.Read lets others read
-            // it while it is being written.
-            using (var fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.Read))
+            // The target file is opened only once the download has answered, so if the request
+            // fails, an existing file is left as it was. FileShare.Read lets others read it while
+            // it is being written.
             using (var documentFileStream = await DownloadContent(requestId, correlationId, cancellationToken).ConfigureAwait(false))
+            using (var fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.Read))
             {
                 // Copies in 81920-byte chunks, the usual Stream copy buffer size, and checks
                 // cancellation between chunks.

@@ -85,7 +85,7 @@ namespace PRIRONOR.SDS.Client.Imp
         if (!string.IsNullOrEmpty(requestId)) request.Headers.Add("X-Request-ID", requestId);
         if (!string.IsNullOrEmpty(correlationId)) request.Headers.Add("X-Correlation-Id", correlationId);
 
-        var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+        using var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
         // Only 201 counts as success. A 400 becomes a ProblemException built from the response
         // body, and a 404 means the server no longer knows the session token.
         switch (response.StatusCode)
@@ -187,7 +187,7 @@ namespace PRIRONOR.SDS.Client.Imp
 
         if (!string.IsNullOrEmpty(requestId)) request.Headers.Add("X-Request-ID", requestId);
 
-        var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+        using var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
         switch (response.StatusCode)
         {
           case HttpStatusCode.Created:
@@ -222,7 +222,7 @@ namespace PRIRONOR.SDS.Client.Imp
         if (!string.IsNullOrEmpty(requestId)) request.Headers.Add("X-Request-ID", requestId);
         if (!string.IsNullOrEmpty(correlationId)) request.Headers.Add("X-Correlation-Id", correlationId);
 
-        var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+        using var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
         switch (response.StatusCode)
         {
           case HttpStatusCode.OK:
@@ -246,7 +246,7 @@ namespace PRIRONOR.SDS.Client.Imp
       using (var request = new HttpRequestMessage(HttpMethod.Head, new Uri($"tac/{TacToken}", UriKind.Relative)))
       {
         if (!string.IsNullOrEmpty(requestId)) request.Headers.Add("X-Request-ID", requestId);
-        var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+        using var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
         switch (response.StatusCode)
         {
           case HttpStatusCode.OK:
@@ -295,7 +295,7 @@ namespace PRIRONOR.SDS.Client.Imp
         if (!string.IsNullOrEmpty(requestId)) request.Headers.Add("X-Request-ID", requestId);
         if (!string.IsNullOrEmpty(correlationId)) request.Headers.Add("X-Correlation-Id", correlationId);
 
-        var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+        using var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
         switch (response.StatusCode)
         {
           case HttpStatusCode.Created:
@@ -332,7 +332,7 @@ namespace PRIRONOR.SDS.Client.Imp
       {
         if (!string.IsNullOrEmpty(requestId)) request.Headers.Add("X-Request-ID", requestId);
 
-        var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+        using var response = await _client.SendAsync(request, cancellationToken).ConfigureAwait(false);
         switch (response.StatusCode)
         {
           // 204 means the session was discarded on the server. A 404 also ends the session
