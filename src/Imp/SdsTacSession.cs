@@ -34,7 +34,7 @@ namespace PRIRONOR.SDS.Client.Imp
       SetSessionAlive();
     }
 
-    #region ISdsTacSession MS
+    #region ISdsTacSession members
 
     public string TacToken { get; }
 

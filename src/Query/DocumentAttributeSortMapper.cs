@@ -11,7 +11,7 @@ namespace PRIRONOR.SDS.Client.Query
         /// <summary>
         /// An unmapped attribute throws KeyNotFoundException when the query string is built.
         /// </summary>
-        public static string Map(DocumentSortAttribute documentQueryAttribute) => AttributeMappings[documentQueryAttribute];
+        public static string Map(DocumentSortAttribute documentSortAttribute) => AttributeMappings[documentSortAttribute];
 
         private static readonly IDictionary<DocumentSortAttribute, string> AttributeMappings = new Dictionary<DocumentSortAttribute, string>()
         {

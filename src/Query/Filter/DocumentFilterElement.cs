@@ -14,7 +14,7 @@ namespace PRIRONOR.SDS.Client.Query.Filter
         /// </summary>
         public DocumentQueryAttribute FilterAttribute { get; }
 
-        #region Protected memgbers
+        #region Protected members
 
         /// <summary>
         /// Describes how this document element is represented as part of a query string.
@@ -39,6 +39,6 @@ namespace PRIRONOR.SDS.Client.Query.Filter
         /// </summary>
         protected string QueryAttributeName => DocumentAttributeFilterMapper.Map(FilterAttribute);
 
-        #endregion Protected memgbers
+        #endregion Protected members
     }
 }
