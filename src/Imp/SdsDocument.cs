@@ -4,6 +4,7 @@ using PRIRONOR.Certificates;
 using PRIRONOR.SDS.Client.Comm;
 using PRIRONOR.SDS.Client.Exceptions;
 using PRIRONOR.SDS.Client.Models;
+using PRIRONOR.SDS.Client.Query;
 using PRIRONOR.SDS.Client.Query.Builder;
 using PRIRONOR.ValueMap;
 using PRIRONOR.ValueMap.EnumConverting;
@@ -159,7 +160,7 @@ namespace PRIRONOR.SDS.Client.Imp
             return new DocumentCollection(
                 _httpClient,
                 new QueryRequestBuilder()
-                    .Limit(100)
+                    .Limit(DocumentQueryRequest.MaxLimit)
                     .Offset(0)
                     .FilterBy(b => b.Parent(DocumentId, Revision)));
         }

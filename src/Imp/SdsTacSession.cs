@@ -148,7 +148,7 @@ namespace PRIRONOR.SDS.Client.Imp
     /// </summary>
     public Task UploadPdfReport(
       string filePath, string fileName = null, string requestId = null, CancellationToken cancellationToken = default) =>
-      UploadFile("report", filePath, "application/pdf", fileName,
+      UploadFile(SdsConst.FileRoles.Report, filePath, "application/pdf", fileName,
         requestId, null, cancellationToken);
 
     /// <summary>
@@ -156,12 +156,12 @@ namespace PRIRONOR.SDS.Client.Imp
     /// </summary>
     public Task UploadMainXml(string filePath, string fileName = null, string requestId = null, string correlationId = null,
       CancellationToken cancellationToken = default) =>
-      UploadFile("maindata", filePath, "application/xml", fileName,
+      UploadFile(SdsConst.FileRoles.MainData, filePath, "application/xml", fileName,
         requestId, correlationId, cancellationToken);
 
     public Task UploadTransformedXml(string filePath, string fileName = null, string requestId = null,
       CancellationToken cancellationToken = default) =>
-      UploadFile("txml", filePath, "application/xml", fileName,
+      UploadFile(SdsConst.FileRoles.TransformedXml, filePath, "application/xml", fileName,
         requestId, null, cancellationToken);
 
     #endregion
