@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Http;
+using System.Threading.Tasks;
 using PRIRONOR.SDS.Client.Imp;
 
 namespace PRIRONOR.SDS.Client.Exceptions
@@ -19,7 +20,7 @@ namespace PRIRONOR.SDS.Client.Exceptions
         string.Format(Errors.UnexpectedResponse, responseCode)) {ReceivedCode = responseCode};
 
     public static Exception BuildInternalServerErrorException() =>
-      new InternalServerErrorException(string.Format(Errors.InternalServerError));
+      new InternalServerErrorException(Errors.InternalServerError);
 
     public static Exception BuildDocumentNotFoundException(string documentId, string role) =>
       new DocumentFileNotFoundException(
@@ -48,7 +49,7 @@ namespace PRIRONOR.SDS.Client.Exceptions
     /// Reads the problem body from the response. A null response is returned as an
     /// ArgumentNullException instance, not thrown, so the caller's throw statement raises it.
     /// </summary>
-    public static async System.Threading.Tasks.Task<Exception> BuildProblemException(HttpResponseMessage response)
+    public static async Task<Exception> BuildProblemException(HttpResponseMessage response)
     {
       if (response == null) return new ArgumentNullException(nameof(response));
       var problem = await JsonDeserializationHelper.GetProblemDetailsFromResponse(response).ConfigureAwait(false);

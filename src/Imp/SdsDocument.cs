@@ -211,7 +211,7 @@ namespace PRIRONOR.SDS.Client.Imp
             {
                 // Disposing the request also disposes the StreamContent, which disposes the
                 // caller's content stream once the send completes.
-                request?.Dispose();
+                request.Dispose();
             }
 
             // 200 and 204 count as success. A 409 means a file already exists under this role;
@@ -259,7 +259,7 @@ namespace PRIRONOR.SDS.Client.Imp
             }
             finally
             {
-                request?.Dispose();
+                request.Dispose();
             }
 
             // Adding tags succeeds only with 200, whereas removal expects 204.
@@ -313,7 +313,7 @@ namespace PRIRONOR.SDS.Client.Imp
             }
             finally
             {
-                request?.Dispose();
+                request.Dispose();
             }
 
             using (response)

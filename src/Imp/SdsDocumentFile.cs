@@ -86,7 +86,7 @@ namespace PRIRONOR.SDS.Client.Imp
             {
                 // The request is disposed right after sending; the response and its content stay
                 // alive for the caller to read.
-                request?.Dispose();
+                request.Dispose();
             }
             // A 200 hands its content stream to the caller, so only other responses are released here.
             if (response.StatusCode != HttpStatusCode.OK) response.Dispose();

@@ -25,12 +25,9 @@ namespace PRIRONOR.SDS.Client.Imp
         /// <returns></returns>
         internal static Uri GetDocumentsQueryUri(string queryString)
         {
-            // An empty query returns the plain "docs" URI, so the conditional below only ever
-            // takes its non-empty branch.
+            // An empty query returns the plain "docs" URI.
             if (string.IsNullOrEmpty(queryString)) return Documents;
-            return new Uri(string.IsNullOrEmpty(queryString)
-                ? "docs"
-                : $"docs?{queryString}", UriKind.Relative);
+            return new Uri($"docs?{queryString}", UriKind.Relative);
         }
         
         /// <summary>
