@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace PRIRONOR.SDS.Client.Exceptions
 {
   /// <summary>
-  /// Thrown if a document already exists for provided <see cref="System.String"/> and <see cref="System.UInt32"/>.
+  /// Thrown if a document already exists for provided <see cref="DocumentId"/> and <see cref="Revision"/>.
   /// </summary>
   [Serializable]
   public class DocumentAlreadyExistsException : SdsException

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace PRIRONOR.SDS.Client.Exceptions
 {
   /// <summary>
-  /// Thrown if a document file for provided <see cref="System.String"/> <see cref="DocumentId"/> and <see cref="Role"/> not found.
+  /// Thrown if a document file for provided <see cref="DocumentId"/> and <see cref="Role"/> not found.
   /// </summary>
   [Serializable]
   public class DocumentFileNotFoundException : SdsException

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace PRIRONOR.SDS.Client.Exceptions
 {
   /// <summary>
-  /// Thrown if file with provided <see cref="System.String"/> <see cref="DocumentId"/> and <see cref="FileRole"/> already exists.
+  /// Thrown if file with provided <see cref="DocumentId"/> and <see cref="FileRole"/> already exists.
   /// </summary>
   [Serializable]
   public class FileRoleAlreadyExistsException : SdsException
