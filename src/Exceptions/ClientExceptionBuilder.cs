@@ -22,11 +22,6 @@ namespace PRIRONOR.SDS.Client.Exceptions
     public static Exception BuildInternalServerErrorException() =>
       new InternalServerErrorException(Errors.InternalServerError);
 
-    public static Exception BuildDocumentNotFoundException(string documentId, string role) =>
-      new DocumentFileNotFoundException(
-        string.Format(Errors.DocumentFileNotFound, role, documentId))
-        {DocumentId = documentId, Role = role};
-
     /// <summary>
     /// A null dto yields a ProblemException with the default message and no Title, Type or Status.
     /// </summary>
